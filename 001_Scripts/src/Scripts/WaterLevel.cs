@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class WaterLevel : MonoBehaviour
+{
+    private BoxCollider2D collider;
+    private Color waterColor = new Color(0.0f, 0.6f, 1, 0.5f);
+
+    private void OnDrawGizmos()
+    {
+        if (!collider) collider = GetComponent<BoxCollider2D>();
+
+        Gizmos.color = waterColor;
+        Gizmos.DrawCube((Vector3)((Vector2)transform.position + collider.offset), collider.size);
+    }
+}

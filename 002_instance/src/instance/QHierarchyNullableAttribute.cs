@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class QHierarchyNullableAttribute : PropertyAttribute
+{
+    public QHierarchyNullableAttribute()
+    {
+    }
+}
