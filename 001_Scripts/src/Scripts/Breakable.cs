@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Breakable : MonoBehaviour
+{
+    public void Break()
+    {
+        Destroy(gameObject);
+    }
+}

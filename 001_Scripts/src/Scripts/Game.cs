@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Game : MonoBehaviour
+{
+    public static bool Paused;
+    public static bool Started;
+
+    private static List<Rigidbody2D> rigidbodies = new List<Rigidbody2D>();
+    private static Dictionary<Rigidbody2D, (bool, Vector2)> pausedStates = new Dictionary<Rigidbody2D, (bool, Vector2)>();
+
+    private void Awake()
+    {
+        Paused = false;
+        Started = false;
+        rigidbodies.Clear();
+    }
+
+    private void Start()
+    {
+        Started = true;
+
+        foreach (Rigidbody2D rigidbody in rigidbodies)
+        {
+            rigidbody.isKinematic = false;
+        }
+    }
+
+    public static void RegisterRigidbody(Rigidbody2D rigidbody)
+    {
+        rigidbodies.Add(rigidbody);
+    }
+
+    public static void UnregisterRigidbody(Rigidbody2D rigidbody)
+    {
+        rigidbodies.Remove(rigidbody);
+    }
+
+    public static void Pause(bool pause)
+    {
+        Paused = pause;
+
+        foreach (Rigidbody2D rigidbody in rigidbodies)
+        {
+            if (pause)
+            {
+                pausedStates[rigidbody] = (rigidbody.isKinematic, rigidbody.velocity);
+                rigidbody.isKinematic = true;
+                rigidbody.velocity = Vector2.zero;
+            }
+            else
+            {
+                (rigidbody.isKinematic, rigidbody.velocity) = pausedStates[rigidbody];
+            }
+        }
+    }
+
+    public static void QuitPressed()
+    {
+        Application.Quit();
+    }
+}
