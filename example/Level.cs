@@ -4,15 +4,14 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine.InputSystem;
 
-// The example level, built in code where Unity would load a scene; Command plays the input device and the physics messages.
+// The level, built where Unity would load a scene; Command plays input and physics messages.
 public class Level
 {
-    public readonly Dictionary<string, GameObject> Objects = new Dictionary<string, GameObject>();
+    public readonly Dictionary<string, GameObject> Objects = new();
     public readonly Player Player;
-    private readonly InputAction.CallbackContext pressed = new InputAction.CallbackContext { started = true };
+    private readonly InputAction.CallbackContext pressed = new() { started = true };
     private Collision2D landing;
 
     public Level()
@@ -52,8 +51,9 @@ public class Level
         box.offset = new Vector2(0, 5);
         box.size = new Vector2(40, 10);
         Set(water.AddComponent<WaterLevel>(), "splash", Add("splash").transform);
-        Player.CurrentCheckpoint = Checkpoint("cp1", 0, 0);
-        Checkpoint("cp2", 180, 0);
+        Player.CurrentCheckpoint = Solid("cp1", 0, 0).AddComponent<Checkpoint>();
+        Player.CurrentCheckpoint.SpawnStart = Add("cp1 start", 0, 30).transform;
+        Solid("cp2", 180, 0).AddComponent<Checkpoint>().SpawnStart = Add("cp2 start", 180, 30).transform;
 
         string[] powerups = { "flake1", "flake2", "flake3", "dash", "walljump", "stomp", "doublejump" };
         for (int i = 0; i < powerups.Length; i++)
@@ -62,10 +62,8 @@ public class Level
             Powerup powerup = item.AddComponent<Powerup>();
             powerup.powerup = (Powerups)Math.Max(0, i - 2);
             powerup.Particles = Add(powerups[i] + " particles");
-            powerup.Particles.SetActive(false);
             item.AddComponent<SpriteRenderer>();
             if (i < 3) item.AddComponent<Snowflake>();
-            else item.AddComponent<Light2D>();
         }
         Add("wobble").AddComponent<Wobble>();
         FrameLoop.Frame();
@@ -81,20 +79,18 @@ public class Level
             case "move": Player.OnMove(new InputAction.CallbackContext { value = new Vector2(float.Parse(name), 0) }); break;
             case "jump":
                 Player.OnJump(pressed);
-                Player.OnJump(new InputAction.CallbackContext { canceled = true });
+                Player.OnJump(new() { canceled = true });
                 break;
             case "dash": Player.OnDash(pressed); break;
             case "stomp": Player.OnStomp(pressed); break;
             case "pause": Player.OnPause(pressed); break;
             case "quit": Player.OnQuit(pressed); break;
             case "land":
-                landing = new Collision2D { gameObject = Objects[name], relativeVelocity = new Vector2(0, -75) };
-                Objects["feet"].SendMessage("OnCollisionEnter2D", landing);
-                player.SendMessage("OnCollisionEnter2D", landing);
-                break;
             case "leave":
-                Objects["feet"].SendMessage("OnCollisionExit2D", landing);
-                player.SendMessage("OnCollisionExit2D", landing);
+                string message = words[0] == "land" ? "OnCollisionEnter2D" : "OnCollisionExit2D";
+                if (words[0] == "land") landing = new() { gameObject = Objects[name], relativeVelocity = new Vector2(0, -75) };
+                Objects["feet"].SendMessage(message, landing);
+                player.SendMessage(message, landing);
                 break;
             case "wall": Touch(name == "on" ? "OnTriggerEnter2D" : "OnTriggerExit2D", Objects["frontwall"], Objects["wall"]); break;
             case "hit": player.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = Objects["enemy"] }); break;
@@ -114,11 +110,10 @@ public class Level
     public string Status()
     {
         Rigidbody2D body = Player.GetComponent<Rigidbody2D>();
-        Transform transform = Player.transform;
         string shown = string.Join(" ", Objects.Values.Where(o => o.activeSelf && o.GetComponent<CanvasGroup>()).Select(o => $"{o.name}:{o.GetComponent<CanvasGroup>().alpha:F2}"));
         string gone = string.Join(" ", Objects.Values.Where(o => !o).Select(o => o.name));
-        return $"t={Time.time:F2} pos={(Vector2)transform.position} vel={body.velocity} gravity={body.gravityScale:F2} kinematic={body.isKinematic} " +
-            $"facing={(transform.localScale.x < 0 ? "left" : "right")} flakes={Objects["label"].GetComponent<TextMeshProUGUI>().text} checkpoint={Player.CurrentCheckpoint.gameObject.name} " +
+        return $"t={Time.unscaledTime:F2} pos={(Vector2)Player.transform.position} vel={body.velocity} gravity={body.gravityScale:F2} kinematic={body.isKinematic} " +
+            $"facing={(Player.transform.localScale.x < 0 ? "left" : "right")} flakes={Objects["label"].GetComponent<TextMeshProUGUI>().text} checkpoint={Player.CurrentCheckpoint.gameObject.name} " +
             $"underwater={Player.UnderWater} respawning={Player.Respawning} paused={Game.Paused} camera={(Vector2)Objects["camera"].transform.position} " +
             $"wobble={Objects["wobble"].transform.localEulerAngles.z:F2} spin={Objects["flake1"].transform.localEulerAngles.z:F2} shown=[{shown}] gone=[{gone}]";
     }
@@ -138,20 +133,12 @@ public class Level
         return gameObject;
     }
 
-    private Checkpoint Checkpoint(string name, float x, float y)
-    {
-        Checkpoint checkpoint = Solid(name, x, y).AddComponent<Checkpoint>();
-        checkpoint.SpawnStart = Add(name + " start", x, y + 30).transform;
-        return checkpoint;
-    }
-
     private void Touch(string message, GameObject a, GameObject b)
     {
         a.SendMessage(message, b.GetComponent<Collider2D>());
         b.SendMessage(message, a.GetComponent<Collider2D>());
     }
 
-    // Sets a scene reference as Unity's scene loading does.
     private static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);

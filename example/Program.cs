@@ -5,14 +5,6 @@ Level level = new Level();
 string line;
 while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
 {
-    try
-    {
-        Console.WriteLine(level.Command(line) ? level.Status() : "unknown: " + line);
-    }
-    catch (Exception exception)
-    {
-        // Unity logs an exception that a script throws and goes on.
-        Console.WriteLine(exception.GetBaseException());
-    }
+    Console.WriteLine(level.Command(line) ? level.Status() : "unknown: " + line);
 }
 if (Application.QuitRequested) Console.WriteLine("quit");

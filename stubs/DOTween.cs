@@ -10,7 +10,7 @@ public class Tween : MonoBehaviour
 {
     internal Action<float> setter;
     internal float duration;
-    private float elapsed;
+    private int frames;
     private TweenCallback onComplete;
 
     public Tween OnComplete(TweenCallback action)
@@ -21,7 +21,7 @@ public class Tween : MonoBehaviour
 
     private void Update()
     {
-        elapsed += Time.deltaTime;
+        float elapsed = ++frames * Time.fixedDeltaTime;
         setter(Math.Min(elapsed / duration, 1));
         if (elapsed < duration) return;
         onComplete?.Invoke();

@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's Input System (UnityEngine.InputSystem), written from this project's calls; the host fills the contexts.
+// Plain stand-in for Unity's Input System (UnityEngine.InputSystem), written from this project's calls.
 namespace UnityEngine.InputSystem;
 
 public class InputAction

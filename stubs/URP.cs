@@ -4,5 +4,5 @@ namespace UnityEngine.Experimental.Rendering.Universal
     public class Light2D : Behaviour { }
 }
 
-// An empty namespace is not seen from another assembly: one internal type keeps it for Player.cs's using.
+// A type, so that Player.cs's using finds this namespace.
 namespace UnityEngine.Rendering.Universal { internal class Namespace { } }

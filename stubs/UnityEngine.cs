@@ -10,7 +10,7 @@ public class Object
 {
     internal bool destroyed;
 
-    public static implicit operator bool(Object obj) => (object)obj != null && !obj.destroyed;
+    public static implicit operator bool(Object obj) => obj is { destroyed: false };
 
     public static void Destroy(Object obj)
     {
@@ -29,7 +29,7 @@ public class GameObject : Object
     public string name;
     public bool activeSelf = true;
     public Transform transform;
-    internal List<Component> components = new List<Component>();
+    internal List<Component> components = new();
 
     public GameObject(string name)
     {
@@ -111,7 +111,7 @@ public static class Mathf
 
 public static class Random
 {
-    private static readonly System.Random random = new System.Random();
+    private static readonly System.Random random = new();
     public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     public static int Range(int min, int max) => random.Next(min, max);
 }
@@ -120,9 +120,7 @@ public static class Time
 {
     internal static int frames;
     public static float fixedDeltaTime => 0.02f;
-    public static float deltaTime => fixedDeltaTime;
-    public static float time => frames * fixedDeltaTime;
-    public static float unscaledTime => time;
+    public static float unscaledTime => frames * fixedDeltaTime;
 }
 
 public class Rigidbody2D : Component
@@ -132,12 +130,7 @@ public class Rigidbody2D : Component
     public bool isKinematic;
 }
 
-public class Animator : Behaviour
-{
-    public void SetFloat(string name, float value) { }
-    public void SetTrigger(string name) { }
-    public void ResetTrigger(string name) { }
-}
+public class Animator : Behaviour { public void SetFloat(string name, float value) { } public void SetTrigger(string name) { } public void ResetTrigger(string name) { } }
 
 public class AudioClip : Object { }
 public class AudioSource : Behaviour { public void PlayOneShot(AudioClip clip, float volumeScale = 1) { } }
@@ -173,8 +166,8 @@ public class RequireComponent : Attribute { public RequireComponent(Type type) {
 // The frame loop: the engine's own part in this stand-in, no Unity API. Frame() runs one fixed frame of 0.02 s.
 public static class FrameLoop
 {
-    internal static List<MonoBehaviour> added = new List<MonoBehaviour>();
-    private static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+    internal static List<MonoBehaviour> added = new();
+    private static List<MonoBehaviour> behaviours = new();
 
     public static void Frame()
     {

@@ -8,11 +8,11 @@ public class DampedFollow : MonoBehaviour
     public Transform Target;
     public Vector2 MoveInput;
 
-    private void LateUpdate()
+    private void FixedUpdate()
     {
         Vector3 goal = Target.position + (Vector3)(MoveInput * lookAhead);
         goal.z = transform.position.z;
 
-        transform.position += (goal - transform.position) * (damping * Time.deltaTime);
+        transform.position += (goal - transform.position) * (damping * Time.fixedDeltaTime);
     }
 }

@@ -10,12 +10,12 @@ public class DelayedActions : MonoBehaviour
     {
         DelayedActions delayed = new GameObject("DelayedAction").AddComponent<DelayedActions>();
         delayed.action = action;
-        delayed.time = Time.time + seconds;
+        delayed.time = Time.unscaledTime + seconds;
     }
 
     private void Update()
     {
-        if (Time.time < time) return;
+        if (Time.unscaledTime < time) return;
 
         action();
         Destroy(gameObject);

@@ -6,8 +6,8 @@ public class Game : MonoBehaviour
     public static bool Paused;
     public static bool Started;
 
-    private static List<Rigidbody2D> rigidbodies = new List<Rigidbody2D>();
-    private static Dictionary<Rigidbody2D, (bool, Vector2)> pausedStates = new Dictionary<Rigidbody2D, (bool, Vector2)>();
+    // Registered bodies, with their state before a pause
+    private static Dictionary<Rigidbody2D, (bool, Vector2)> rigidbodies = new Dictionary<Rigidbody2D, (bool, Vector2)>();
 
     private void Awake()
     {
@@ -20,7 +20,7 @@ public class Game : MonoBehaviour
     {
         Started = true;
 
-        foreach (Rigidbody2D rigidbody in rigidbodies)
+        foreach (Rigidbody2D rigidbody in rigidbodies.Keys)
         {
             rigidbody.isKinematic = false;
         }
@@ -28,7 +28,7 @@ public class Game : MonoBehaviour
 
     public static void RegisterRigidbody(Rigidbody2D rigidbody)
     {
-        rigidbodies.Add(rigidbody);
+        rigidbodies[rigidbody] = default;
     }
 
     public static void UnregisterRigidbody(Rigidbody2D rigidbody)
@@ -40,17 +40,17 @@ public class Game : MonoBehaviour
     {
         Paused = pause;
 
-        foreach (Rigidbody2D rigidbody in rigidbodies)
+        foreach (Rigidbody2D rigidbody in new List<Rigidbody2D>(rigidbodies.Keys))
         {
             if (pause)
             {
-                pausedStates[rigidbody] = (rigidbody.isKinematic, rigidbody.velocity);
+                rigidbodies[rigidbody] = (rigidbody.isKinematic, rigidbody.velocity);
                 rigidbody.isKinematic = true;
                 rigidbody.velocity = Vector2.zero;
             }
             else
             {
-                (rigidbody.isKinematic, rigidbody.velocity) = pausedStates[rigidbody];
+                (rigidbody.isKinematic, rigidbody.velocity) = rigidbodies[rigidbody];
             }
         }
     }
