@@ -19,8 +19,16 @@ public class Level
         GameObject camera = Add("camera", 0, 0, -10);
         camera.AddComponent<Camera>();
         DampedFollow follow = camera.AddComponent<DampedFollow>();
-        Add("game").AddComponent<Game>();
-
+        string[] powerups = { "flake1", "flake2", "flake3", "dash", "walljump", "stomp", "doublejump" };
+        for (int i = 0; i < powerups.Length; i++)
+        {
+            GameObject item = Solid(powerups[i], 20 * i, 20);
+            Powerup powerup = item.AddComponent<Powerup>();
+            powerup.powerup = (Powerups)Math.Max(0, i - 2);
+            powerup.Particles = Add(powerups[i] + " particles");
+            item.AddComponent<SpriteRenderer>();
+            if (i < 3) item.AddComponent<Snowflake>();
+        }
         GameObject player = Solid("player", 0, 0);
         Player = player.AddComponent<Player>();
         Set(Player, "rigidbody", player.AddComponent<Rigidbody2D>());
@@ -55,16 +63,7 @@ public class Level
         Player.CurrentCheckpoint.SpawnStart = Add("cp1 start", 0, 30).transform;
         Solid("cp2", 180, 0).AddComponent<Checkpoint>().SpawnStart = Add("cp2 start", 180, 30).transform;
 
-        string[] powerups = { "flake1", "flake2", "flake3", "dash", "walljump", "stomp", "doublejump" };
-        for (int i = 0; i < powerups.Length; i++)
-        {
-            GameObject item = Solid(powerups[i], 20 * i, 20);
-            Powerup powerup = item.AddComponent<Powerup>();
-            powerup.powerup = (Powerups)Math.Max(0, i - 2);
-            powerup.Particles = Add(powerups[i] + " particles");
-            item.AddComponent<SpriteRenderer>();
-            if (i < 3) item.AddComponent<Snowflake>();
-        }
+        Add("game").AddComponent<Game>();
         Add("wobble").AddComponent<Wobble>();
         FrameLoop.Frame();
     }
@@ -115,7 +114,7 @@ public class Level
         return $"t={Time.unscaledTime:F2} pos={(Vector2)Player.transform.position} vel={body.velocity} gravity={body.gravityScale:F2} kinematic={body.isKinematic} " +
             $"facing={(Player.transform.localScale.x < 0 ? "left" : "right")} flakes={Objects["label"].GetComponent<TextMeshProUGUI>().text} checkpoint={Player.CurrentCheckpoint.gameObject.name} " +
             $"underwater={Player.UnderWater} respawning={Player.Respawning} paused={Game.Paused} camera={(Vector2)Objects["camera"].transform.position} " +
-            $"wobble={Objects["wobble"].transform.localEulerAngles.z:F2} spin={Objects["flake1"].transform.localEulerAngles.z:F2} shown=[{shown}] gone=[{gone}]";
+            $"shown=[{shown}] gone=[{gone}]";
     }
 
     private GameObject Add(string name, float x = 0, float y = 0, float z = 0)

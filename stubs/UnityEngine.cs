@@ -162,6 +162,7 @@ public static class Application
 public class SerializeField : Attribute { }
 public abstract class PropertyAttribute : Attribute { }
 public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+public class DefaultExecutionOrder(int order) : Attribute { public int order = order; }
 
 // The frame loop: the engine's own part in this stand-in, no Unity API. Frame() runs one fixed frame of 0.02 s.
 public static class FrameLoop
@@ -171,7 +172,7 @@ public static class FrameLoop
 
     public static void Frame()
     {
-        MonoBehaviour[] fresh = added.ToArray();
+        MonoBehaviour[] fresh = added.OrderBy(b => b.GetType().GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0).ToArray();
         added.Clear();
         behaviours.AddRange(fresh);
         foreach (MonoBehaviour behaviour in fresh) Call(behaviour, "Awake");

@@ -5,7 +5,7 @@ using Xunit;
 
 public class LevelTests
 {
-    private readonly Level level = new Level();
+    private Level level = new Level();
 
     private void Expect(string status, params string[] commands)
     {
@@ -40,8 +40,10 @@ public class LevelTests
     [Fact]
     public void StompBreaksTheFloorOnlyWithPowerup()
     {
-        Expect("gone=[]", "land floor", "stomp");
-        Expect("gone=[floor]", "take stomp", "stomp");
+        Expect("gone=[]", "land floor", "stomp", "take stomp", "leave", "stomp");
+        Expect("gone=[floor]", "land floor", "stomp");
+        level = new Level();
+        Expect("gone=[]", "take stomp", "stomp");
     }
 
     [Fact]

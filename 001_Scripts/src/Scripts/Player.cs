@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.Rendering.Universal;
 
+[DefaultExecutionOrder(-1)]
 public class Player : MonoBehaviour
 {
     [SerializeField] private float moveSpeed = 50;
@@ -154,7 +155,7 @@ public class Player : MonoBehaviour
 
     public void OnStomp(InputAction.CallbackContext context)
     {
-        if (!context.started || Game.Paused || !hasStomp || UnderWater || Respawning) return;
+        if (!context.started || Game.Paused || !hasStomp || UnderWater || Respawning || !grounded || !ground) return;
 
         Breakable breakable = ground.GetComponent<Breakable>();
         if (breakable)
