@@ -20,6 +20,6 @@ public class WaterLevel : MonoBehaviour
         if (!collider) collider = GetComponent<BoxCollider2D>();
 
         Gizmos.color = waterColor;
-        Gizmos.DrawCube((Vector3)((Vector2)transform.position + collider.offset), collider.size);
+        Gizmos.DrawCube((Vector2)transform.position + collider.offset, collider.size);
     }
 }
